@@ -1,0 +1,44 @@
+using System;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DalroVia.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ViewMaterial : ContentPage
+    {
+       
+        public ViewMaterial(string documentUrl)
+        {
+            try
+            {
+            InitializeComponent();
+            Load(documentUrl);
+            }
+            catch(Exception ex)
+            {
+                Utlity.Helper.Errorlog(new Models.ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
+            }
+
+        }
+        private void Load(string materialUrl)
+        {
+            materialUrl = "http://docs.google.com/gview?embedded=true&url=" + materialUrl;
+            System.Uri sourceuri = new System.Uri(materialUrl);
+            var browser = new WebView
+            {
+                VerticalOptions = LayoutOptions.FillAndExpand,
+                HorizontalOptions = LayoutOptions.FillAndExpand,
+                Source = sourceuri
+            };
+            stck.Children.Add(browser);
+
+            browser.Navigated += WebView_Navigated;
+        }
+        //--------------------Native Web Navigation Control-------------------//
+        private void WebView_Navigated(object sender, WebNavigatedEventArgs e)
+        {
+            act.IsVisible = false;
+        }
+    }
+}
