@@ -19,6 +19,8 @@ namespace DalroVia.Utlity
     {
         public static string ApiUrl = "https://www.courseportal.example";
 
+        public static string DocumentsUrl = "https://docstore.example/documents/";
+
         public static UserProfile UserProfile { get; set; } = null;
 
         /// <summary>

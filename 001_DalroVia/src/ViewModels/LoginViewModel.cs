@@ -529,14 +529,14 @@ namespace DalroVia.ViewModels
 
         /// <summary>
         /// The checks run in order, and only the first failing rule sets PasswordError, so the user
-        /// sees one message at a time. The length rule also requires a lower-case letter, an
-        /// upper-case letter and a digit, and it accepts 8 to 15 characters on a single line.
+        /// sees one message at a time. The length rule checks the length alone: 8 to 15 characters
+        /// on a single line.
         /// </summary>
         bool ValidatePassword()
         {
             var hasNumber = new Regex(@"[0-9]+");
             var hasUpperChar = new Regex(@"[A-Z]+");
-            var hasMiniMaxCharResult = new Regex(@"^(?=.*[a-z])(?=.*[A-Z])(?=.*\d).{8,15}$");
+            var hasMiniMaxCharResult = new Regex(@"^.{8,15}$");
             var lowcaseregex = new Regex(@"[a-z]+");
             // The special character must come from this set. A space or a character outside it
             // does not count.

@@ -118,7 +118,7 @@ namespace DalroVia.ViewModels
         public ICommand MaterialSelectedCommand { get; }
         public ICommand IqClickedCommand { get { return new Command(IqClicked); } }
         ModuleService moduleService = new ModuleService();
-        string docUrl = "https://docstore.example/documents/";
+        string docUrl = Helper.DocumentsUrl;
         public event EventHandler<string> MediaPauseEvent;
         bool isSubscribed;
         private readonly IMessageService _messageService;

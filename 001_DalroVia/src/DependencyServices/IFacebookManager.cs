@@ -1,0 +1,11 @@
+using System;
+using DalroVia.Models;
+
+namespace DalroVia.DependencyServices
+{
+    public interface IFacebookManager
+    {
+        void Login(Action<SocialAuthModel, string> onLoginComplete);
+        void Logout();
+    }
+}

@@ -1,0 +1,7 @@
+namespace DalroVia.DependencyServices
+{
+    public interface INotificaton
+    {
+        void DisplayNotification(string title, string message);
+    }
+}

@@ -1,0 +1,7 @@
+namespace DalroVia.DependencyServices
+{
+    public interface IScreenRotation
+    {
+        void Screen();
+    }
+}

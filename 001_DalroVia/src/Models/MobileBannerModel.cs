@@ -1,0 +1,7 @@
+namespace DalroVia.Models
+{
+    public class MobileBannerModel
+    {
+        public string Banner { get; set; }
+    }
+}
