@@ -1,0 +1,103 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using AndroidDevice;
+using CoursePortal;
+using DalroVia;
+using DalroVia.DependencyServices;
+using DalroVia.Utlity;
+using Microsoft.AspNetCore.Builder;
+using Plugin.Connectivity;
+using Plugin.DownloadManager;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DalroVia.Tests
+{
+    /// <summary>
+    /// One portal on a free loopback port and one text device for the whole run; each test starts
+    /// the app anew, signed out, on the home page.
+    /// </summary>
+    public class Phone
+    {
+        public static readonly string PortalUrl;
+        public static readonly string Folder = Path.Combine(Path.GetTempPath(), "dalrovia-tests-" + Guid.NewGuid().ToString("N"));
+        public static readonly TextDevice Device;
+        static int users;
+
+        static Phone()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
+            Directory.CreateDirectory(Folder);
+            var portal = Portal.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            portal.StartAsync().Wait();
+            PortalUrl = portal.Urls.First();
+            Helper.ApiUrl = PortalUrl;
+            Helper.DocumentsUrl = PortalUrl + "/documents/";
+            CrossDownloadManager.Current.DownloadsFolder = Path.Combine(Folder, "Downloads");
+            Device = new TextDevice();
+            DependencyService.RegisterSingleton<INotificaton>(new Notifications());
+        }
+
+        public static string Screen { get; private set; }
+
+        /// <summary>
+        /// Starts the app as the platform does, signed out unless a user is saved.
+        /// </summary>
+        public static void Start(bool keepSavedUser = false)
+        {
+            PopupNavigation.PopupStack.Clear();
+            CrossConnectivity.Current.IsConnected = true;
+            Helper.UserProfile = null;
+            if (!keepSavedUser)
+            {
+                Helper.UserPersistDBService.Delete();
+            }
+            Device.Start(() => Host.Show(new App()));
+            Screen = Device.Screen();
+        }
+
+        /// <summary>
+        /// Runs the commands; Screen is what the last one left.
+        /// </summary>
+        public static void Do(params string[] commands)
+        {
+            foreach (var command in commands)
+            {
+                Assert.True(Device.Run(command), command);
+                Screen = Device.Screen();
+            }
+        }
+
+        /// <summary>
+        /// A new portal user, signed in through the login popup.
+        /// </summary>
+        public static string SignInNewUser()
+        {
+            var email = $"user{++users}-{Guid.NewGuid():N}@example.com";
+            var body = new StringContent($"{{\"UserName\":\"User {users}\",\"EmailId\":\"{email}\",\"Password\":\"Pass@1234\",\"ContactNumber\":\"555\",\"IsActive\":true}}", Encoding.UTF8, "application/json");
+            new HttpClient().PostAsync(PortalUrl + "/api/UsersAPI", body).Result.EnsureSuccessStatusCode();
+            SignIn(email, "Pass@1234");
+            return email;
+        }
+
+        class Notifications : INotificaton
+        {
+            public void DisplayNotification(string title, string message)
+            {
+                Device.Event($"NOTIFICATION {title}: {message}");
+            }
+        }
+
+        public static void SignIn(string email, string password)
+        {
+            Do("tap Login or Register", "type Email* " + email, "type Password* " + password, "tap Login");
+        }
+    }
+}
