@@ -18,6 +18,11 @@ namespace Xamarin.Forms
     {
         public static bool IsInitialized { get; private set; }
 
+        public static void Init(global::Android.Content.Context activity, global::Android.OS.Bundle bundle)
+        {
+            Init();
+        }
+
         public static void Init()
         {
             if (IsInitialized)
@@ -46,6 +51,17 @@ namespace Xamarin.Forms
 
 namespace Xamarin.Forms.Platform.Android
 {
+    public class FormsAppCompatActivity : global::Android.Support.V7.App.AppCompatActivity
+    {
+        /// <summary>
+        /// Shows the application's main page on the screen.
+        /// </summary>
+        protected void LoadApplication(Application application)
+        {
+            Host.Show(application);
+        }
+    }
+
     /// <summary>
     /// Whoever shows the screen: it shows alerts (and answers them), holds action sheets until the
     /// user chooses, and opens addresses.
