@@ -72,7 +72,7 @@ namespace DalroVia.Droid.CustomResources
                 GoogleSignInAccount account = result.SignInAccount;
                 _onLoginComplete?.Invoke(new SocialAuthModel() 
                                                 { 
-                                                    FirstName = account?.FamilyName ?? account?.DisplayName,
+                                                    FirstName = account?.GivenName ?? account?.DisplayName,
                                                     Email = account?.Email,
                                                     PicUrl = account.PhotoUrl != null ? new Uri(string.Format("{0}",account.PhotoUrl)).AbsoluteUri:"",
                                                     Provider = "Google",
