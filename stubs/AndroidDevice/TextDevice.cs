@@ -1,15 +1,23 @@
-// Stand-in for the phone itself: a small text device that shows the app's screen (the top popup,
-// else the open menu, else the current page) and takes the user's taps, typing and keys.
+// Stand-in for the phone itself: a small text device that starts the app's launcher activity, shows
+// the app's screen (the top popup, else the open menu, else the current page) and takes the user's
+// taps, typing and keys; alerts, notifications, opened addresses, the requested orientation and the
+// Google and Facebook sign-in screens come through it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Text;
+using System.Text.RegularExpressions;
+using Android.App;
+using Android.Content;
+using Android.Gms.Auth.Api;
 using Plugin.Connectivity;
 using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 using Xamarians.MediaPlayer;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Facebook.Login;
 using Xamarin.Forms.Platform.Android;
 
 namespace AndroidDevice
@@ -21,7 +29,9 @@ namespace AndroidDevice
 
         public TextDevice()
         {
-            Forms.Init();
+            SystemHost.ActivityForResult = SignIn;
+            SystemHost.Notify = notification => Event($"NOTIFICATION {notification.Title}: {notification.Text}");
+            SystemHost.OrientationRequested = orientation => Event("ORIENTATION " + orientation);
             Host.ShowAlert = args =>
             {
                 Event($"ALERT {args.Title}: {args.Message} [{args.Cancel}]");
@@ -33,6 +43,41 @@ namespace AndroidDevice
                 Event($"ACTION SHEET {args.Title}: [{string.Join("] [", args.Buttons.Where(b => !string.IsNullOrEmpty(b)).Concat(new[] { args.Cancel }))}]");
             };
             Host.OpenUri = uri => Event("OPEN " + uri.AbsoluteUri);
+        }
+
+        /// <summary>
+        /// Starts the activity marked MainLauncher in the app, as the launcher does.
+        /// </summary>
+        public void Launch(Assembly app)
+        {
+            var launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            Start(() => Activity.Launch(launcher));
+        }
+
+        /// <summary>
+        /// The sign-in screens of Google and Facebook: the account set in GOOGLE_ACCOUNT or
+        /// FACEBOOK_ACCOUNT ("Given Family &lt;email&gt;") signs in; none set cancels.
+        /// </summary>
+        static Tuple<Result, Intent> SignIn(Intent intent)
+        {
+            var google = intent.Action == GoogleSignInApi.SignInAction;
+            var account = Environment.GetEnvironmentVariable(google ? "GOOGLE_ACCOUNT" : intent.Action == LoginManager.LoginAction ? "FACEBOOK_ACCOUNT" : "");
+            var match = Regex.Match(account ?? "", @"^\s*(\S+)\s*(.*?)\s*<(.+)>\s*$");
+            if (!match.Success)
+            {
+                return Tuple.Create(Result.Canceled, (Intent)null);
+            }
+            var data = new Intent(intent.Action).PutExtra("email", match.Groups[3].Value);
+            var family = match.Groups[2].Value.Length > 0 ? match.Groups[2].Value : null;
+            if (google)
+            {
+                data.PutExtra("givenName", match.Groups[1].Value).PutExtra("familyName", family).PutExtra("displayName", (match.Groups[1].Value + " " + family).Trim());
+            }
+            else
+            {
+                data.PutExtra("first_name", match.Groups[1].Value).PutExtra("last_name", family);
+            }
+            return Tuple.Create(Result.Ok, data);
         }
 
         /// <summary>
@@ -187,7 +232,7 @@ namespace AndroidDevice
                     shown = "progress " + Math.Round(progress.Progress * 100) + "%";
                     break;
                 case VideoPlayer player:
-                    shown = "video " + player.State + " " + player.Source;
+                    shown = "video " + player.State + " " + (player.Source == null ? "" : System.IO.Path.GetFileName(new Uri(player.Source).AbsolutePath));
                     break;
                 case WebView web:
                     shown = "web " + (web.Source as UrlWebViewSource)?.Url;

@@ -56,6 +56,7 @@ namespace DalroVia.Tests
         [Fact]
         public void ACaughtErrorReachesThePortal()
         {
+            Start();
             var message = "test failure " + System.Guid.NewGuid();
             Helper.Errorlog(new ErrorLogModel { ExceptionMessage = message, StackTrace = "at test" });
             var client = new HttpClient();

@@ -38,7 +38,7 @@ namespace DalroVia.Tests
         {
             OpenAdvancedCourse(subscribed: false);
             Do("tap Introvideoimage.png");
-            Assert.Matches(@"video Playing http://\S+/media/csharp-advanced-intro\.mp4\?token=\w+", Screen);
+            Assert.Contains("video Playing csharp-advanced-intro.mp4", Screen);
         }
 
         [Fact]
@@ -57,7 +57,8 @@ namespace DalroVia.Tests
         {
             OpenAdvancedCourse(subscribed: false);
             Do("tap Generics", "tap Why generics");
-            Assert.Matches(@"video Playing http://\S+/media/generics-why\.mp4\?token=\w+", Screen);
+            Assert.Contains("video Playing generics-why.mp4", Screen);
+            Assert.Matches(@"/media/generics-why\.mp4\?token=\w+$", ((ModulePageViewModel)Phone.Device.CurrentPage.BindingContext).VideoSource);
             Do("tap Generic constraints");
             Assert.Contains("ALERT Subscription Required:", Screen);
         }

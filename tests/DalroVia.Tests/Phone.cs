@@ -6,14 +6,11 @@ using System.Text;
 using AndroidDevice;
 using CoursePortal;
 using DalroVia;
-using DalroVia.DependencyServices;
 using DalroVia.Utlity;
 using Microsoft.AspNetCore.Builder;
 using Plugin.Connectivity;
 using Plugin.DownloadManager;
 using Rg.Plugins.Popup.Services;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -42,13 +39,12 @@ namespace DalroVia.Tests
             Helper.DocumentsUrl = PortalUrl + "/documents/";
             CrossDownloadManager.Current.DownloadsFolder = Path.Combine(Folder, "Downloads");
             Device = new TextDevice();
-            DependencyService.RegisterSingleton<INotificaton>(new Notifications());
         }
 
         public static string Screen { get; private set; }
 
         /// <summary>
-        /// Starts the app as the platform does, signed out unless a user is saved.
+        /// Starts the app from its launcher activity, signed out unless a user is saved.
         /// </summary>
         public static void Start(bool keepSavedUser = false)
         {
@@ -59,7 +55,7 @@ namespace DalroVia.Tests
             {
                 Helper.UserPersistDBService.Delete();
             }
-            Device.Start(() => Host.Show(new App()));
+            Device.Launch(typeof(DalroVia.Droid.MainActivity).Assembly);
             Screen = Device.Screen();
         }
 
@@ -85,14 +81,6 @@ namespace DalroVia.Tests
             new HttpClient().PostAsync(PortalUrl + "/api/UsersAPI", body).Result.EnsureSuccessStatusCode();
             SignIn(email, "Pass@1234");
             return email;
-        }
-
-        class Notifications : INotificaton
-        {
-            public void DisplayNotification(string title, string message)
-            {
-                Device.Event($"NOTIFICATION {title}: {message}");
-            }
         }
 
         public static void SignIn(string email, string password)
