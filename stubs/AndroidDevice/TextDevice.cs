@@ -186,6 +186,11 @@ namespace AndroidDevice
             var page = CurrentPage;
             if (page != null)
             {
+                // The platform's drawer toggle in the navigation bar of the menu's detail pages.
+                if (page.Parent is NavigationPage navigation && navigation.Parent is MasterDetailPage menu && !menu.IsPresented && NavigationPage.GetHasNavigationBar(page))
+                {
+                    items.Add(new Item { Text = "menu", Shown = "(menu)", Tap = () => menu.IsPresented = true });
+                }
                 Walk(page is ContentPage content ? content.Content : page, null, 0, items);
             }
             return items;
@@ -230,6 +235,9 @@ namespace AndroidDevice
                     break;
                 case ProgressBar progress:
                     shown = "progress " + Math.Round(progress.Progress * 100) + "%";
+                    break;
+                case CarouselView.FormsPlugin.Abstractions.CarouselViewControl carousel:
+                    shown = "carousel of " + (carousel.ItemsSource?.Cast<object>().Count() ?? 0) + " banners";
                     break;
                 case VideoPlayer player:
                     shown = "video " + player.State + " " + (player.Source == null ? "" : System.IO.Path.GetFileName(new Uri(player.Source).AbsolutePath));

@@ -96,6 +96,8 @@ namespace DalroVia.Tests
             Do("tap menu.png", "tap Demo Videos", "tap VfE_html5");
             Assert.StartsWith("== Demo Videos", Screen);
             Assert.Contains("video Playing VfE_html5.mp4", Screen);
+            Do("tap menu", "tap Home");
+            Assert.StartsWith("== Home", Screen);
         }
     }
 }

@@ -1,10 +1,7 @@
-using System.Linq;
 using System.Net.Http;
 using System.Threading;
-using CarouselView.FormsPlugin.Abstractions;
 using DalroVia.Models;
 using DalroVia.Utlity;
-using Xamarin.Forms;
 using Xunit;
 using static DalroVia.Tests.Phone;
 
@@ -19,8 +16,7 @@ namespace DalroVia.Tests
             Assert.Contains("(Programming)", Screen);
             Assert.Contains("(Design)", Screen);
             Assert.Contains("[Login or Register]", Screen);
-            var carousel = ((ContentPage)Phone.Device.CurrentPage).Content.LogicalChildren().OfType<CarouselViewControl>().Single();
-            Assert.Equal(2, carousel.ItemsSource.Cast<MobileBannerModel>().Count());
+            Assert.Contains("carousel of 2 banners", Screen);
         }
 
         [Fact]
@@ -65,21 +61,6 @@ namespace DalroVia.Tests
                 Thread.Sleep(100);
             }
             Assert.Contains(message, client.GetStringAsync(PortalUrl + "/api/ErrorAPI").Result);
-        }
-    }
-
-    static class ElementExtensions
-    {
-        public static System.Collections.Generic.IEnumerable<Element> LogicalChildren(this Element element)
-        {
-            foreach (var child in ((IElementController)element).LogicalChildren)
-            {
-                yield return child;
-                foreach (var descendant in child.LogicalChildren())
-                {
-                    yield return descendant;
-                }
-            }
         }
     }
 }

@@ -71,6 +71,14 @@ namespace DalroVia.Tests
         }
 
         [Fact]
+        public void TheTermsLinkOpensTheAgreement()
+        {
+            Start();
+            Do("tap Login or Register", "tap REGISTER NOW", "tap I agree to terms and conditions");
+            Assert.Contains("OPEN https://www.course-site.example/pdf/PrivacyAgreement.pdf", Screen);
+        }
+
+        [Fact]
         public void RegisteringAnExistingEmailIsRefused()
         {
             Start();

@@ -64,6 +64,14 @@ namespace DalroVia.Tests
         }
 
         [Fact]
+        public void ASubscriberPlaysAPaidVideo()
+        {
+            OpenAdvancedCourse(subscribed: true);
+            Do("tap Generics", "tap Generic constraints");
+            Assert.Contains("video Playing generics-constraints.mp4", Screen);
+        }
+
+        [Fact]
         public void MaterialsNeedASubscription()
         {
             OpenAdvancedCourse(subscribed: false);
@@ -115,6 +123,14 @@ namespace DalroVia.Tests
             Do("tap Generics", "tap Interview Questions", "tap View Answer");
             Assert.Contains("ALERT Subscription Required:", Screen);
             Assert.DoesNotContain("Answer:-", Screen);
+        }
+
+        [Fact]
+        public void AnswersNeedALogin()
+        {
+            Start();
+            Do("tap Programming", "tap C# Advanced", "tap Generics", "tap Interview Questions", "tap View Answer");
+            Assert.Contains("ALERT Login Required: Please login to view answer  [OK]", Screen);
         }
 
         [Fact]

@@ -52,7 +52,7 @@ namespace DalroVia.Droid.CustomResources
                                             FirstName = json.GetString("first_name"),
                                             LastName = json.Has("last_name") ? json.GetString("last_name") : "",
                                             Email = json.GetString("email"),
-                                            PicUrl = json.Has("picture") ? json.GetString("picture") : "",
+                                            PicUrl = json.Has("picture") ? json.GetJSONObject("picture").GetJSONObject("data").GetString("url") : "",
                                             Provider = "Facebook"
                                         },
                                         string.Empty);
