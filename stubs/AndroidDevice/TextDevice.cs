@@ -51,7 +51,7 @@ namespace AndroidDevice
         public void Launch(Assembly app)
         {
             var launcher = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            Start(() => Activity.Launch(launcher));
+            MainLooper.Instance.Run(() => Activity.Launch(launcher));
         }
 
         /// <summary>
@@ -112,14 +112,6 @@ namespace AndroidDevice
             }
             MainLooper.Instance.Run(action);
             return true;
-        }
-
-        /// <summary>
-        /// Starts work on the main thread, as the system does, and returns when it is done.
-        /// </summary>
-        public void Start(Action action)
-        {
-            MainLooper.Instance.Run(action);
         }
 
         public Page CurrentPage

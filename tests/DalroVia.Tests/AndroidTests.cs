@@ -21,10 +21,12 @@ namespace DalroVia.Tests
             }
         }
 
-        [Fact]
-        public void GoogleSignInOfAKnownEmailSignsIn()
+        [Theory]
+        [InlineData("Google")]
+        [InlineData("Facebook")]
+        public void SocialSignInOfAKnownEmailSignsIn(string provider)
         {
-            SignInWith("Google", "Asha Rao <asha@example.com>");
+            SignInWith(provider, "Asha Rao <asha@example.com>");
             Assert.StartsWith("== HomePage", Screen);
             Assert.Contains("(C# Advanced)", Screen);
             Assert.Equal(1, Helper.UserProfile.PKUserProfileId);
@@ -42,14 +44,6 @@ namespace DalroVia.Tests
             Assert.Equal("Jane", Helper.UserProfile.UserName);
             Assert.Equal(email, Helper.UserProfile.EmailId);
             Assert.Equal("Logged in with " + provider + " mobile", Helper.UserProfile.Howdidyoufindus);
-        }
-
-        [Fact]
-        public void FacebookSignInOfAKnownEmailSignsIn()
-        {
-            SignInWith("Facebook", "Asha Rao <asha@example.com>");
-            Assert.Contains("(C# Advanced)", Screen);
-            Assert.Equal(1, Helper.UserProfile.PKUserProfileId);
         }
 
         [Theory]
