@@ -225,6 +225,9 @@ namespace AndroidDevice
                     text = image.Source is FileImageSource file ? file.File : image.Source is StreamImageSource stream ? stream.ClassId?.Replace("DalroVia.Images.", "") : image.Source is UriImageSource uri ? System.IO.Path.GetFileName(uri.Uri.AbsolutePath) : null;
                     shown = "(" + text + ")";
                     break;
+                case ActivityIndicator spinner when spinner.IsRunning:
+                    shown = "busy";
+                    break;
                 case ProgressBar progress:
                     shown = "progress " + Math.Round(progress.Progress * 100) + "%";
                     break;
