@@ -7,12 +7,16 @@ namespace DalroVia.Tests
 {
     public class AndroidTests
     {
-        static void SignInWith(string provider, string account)
+        static void SignInWith(string provider, string account, bool portalUp = true)
         {
             Environment.SetEnvironmentVariable(provider == "Google" ? "GOOGLE_ACCOUNT" : "FACEBOOK_ACCOUNT", account);
             try
             {
                 Start();
+                if (!portalUp)
+                {
+                    StopPortal();
+                }
                 Do("tap Login or Register", "tap Login With " + provider);
             }
             finally
@@ -54,6 +58,14 @@ namespace DalroVia.Tests
             SignInWith(provider, null);
             Assert.StartsWith("== HomePage", Screen);
             Assert.Contains("[Login or Register]", Screen);
+            Assert.False(Helper.IsAuthenticated);
+        }
+
+        [Fact]
+        public void SocialSignInWithThePortalDownSaysTryAgain()
+        {
+            SignInWith("Google", "Asha Rao <asha@example.com>", portalUp: false);
+            Assert.Contains("ALERT : Error occured,please try again [Cancel]\n== HomePage", Screen);
             Assert.False(Helper.IsAuthenticated);
         }
 

@@ -47,5 +47,20 @@ namespace DalroVia.Tests
             Assert.Contains("(C# Basics)", Screen);
             Assert.DoesNotContain("No subscription available", Screen);
         }
+
+        [Fact]
+        public void WithThePortalDownSubscribingAndOpeningACategorySayTryAgainAndStopLoading()
+        {
+            Start();
+            SignInNewUser();
+            Do("tap Programming");
+            StopPortal();
+            Do("tap Subscribe");
+            Assert.Contains("ALERT Error: Please try again [OK]", Screen);
+            Assert.DoesNotContain("busy", Screen);
+            Do("back", "tap Programming");
+            Assert.Contains("ALERT Error: Please try again [OK]", Screen);
+            Assert.DoesNotContain("busy", Screen);
+        }
     }
 }

@@ -50,6 +50,14 @@ namespace DalroVia.Tests
         }
 
         [Fact]
+        public void WithThePortalDownHomeSaysTryAgainAndStopsLoading()
+        {
+            Start(portalUp: false);
+            Assert.Contains("ALERT Error: Error occured please try again [OK]", Screen);
+            Assert.DoesNotContain("busy", Screen);
+        }
+
+        [Fact]
         public void ACaughtErrorReachesThePortal()
         {
             Start();

@@ -96,7 +96,20 @@ namespace DalroVia.Tests
             Assert.Contains("ACTION SHEET Generics Notes: [View] [Download] [Cancel]", Screen);
             Do("choose View");
             Assert.StartsWith("== Generics Notes", Screen);
-            Assert.Contains("/documents/CSharp/Basics/Generics%20Notes.pdf", Screen);
+            Assert.Contains("web https://docs.google.com/gview?embedded=true&url=" + System.Uri.EscapeDataString(PortalUrl + "/documents/CSharp/Basics/Generics%20Notes.pdf") + "\n", Screen);
+        }
+
+        [Fact]
+        public void WithThePortalDownAVideoAndTheModulePageStopLoading()
+        {
+            OpenAdvancedCourse(subscribed: true);
+            Do("tap Generics");
+            StopPortal();
+            Do("tap Why generics");
+            Assert.DoesNotContain("busy", Screen);
+            Do("back", "tap C# Advanced");
+            Assert.StartsWith("== C# Advanced", Screen);
+            Assert.DoesNotContain("busy", Screen);
         }
 
         [Fact]

@@ -27,13 +27,13 @@ namespace DalroVia.Tests
         public static readonly string Folder = Path.Combine(Path.GetTempPath(), "dalrovia-tests-" + Guid.NewGuid().ToString("N"));
         public static readonly TextDevice Device;
         static int users;
+        static WebApplication portal;
 
         static Phone()
         {
             Environment.SetEnvironmentVariable("XDG_DATA_HOME", Folder);
             Directory.CreateDirectory(Folder);
-            var portal = Portal.Build(new[] { "--urls", "http://127.0.0.1:0" });
-            portal.StartAsync().Wait();
+            StartPortal("http://127.0.0.1:0");
             PortalUrl = portal.Urls.First();
             Helper.ApiUrl = PortalUrl;
             Helper.DocumentsUrl = PortalUrl + "/documents/";
@@ -41,13 +41,38 @@ namespace DalroVia.Tests
             Device = new TextDevice();
         }
 
+        static void StartPortal(string url)
+        {
+            portal = Portal.Build(new[] { "--urls", url });
+            portal.StartAsync().Wait();
+        }
+
+        /// <summary>
+        /// Stops the portal, so every request fails as when the connection drops; the next Start
+        /// brings up a fresh one at the same address.
+        /// </summary>
+        public static void StopPortal()
+        {
+            portal.StopAsync().Wait();
+            portal = null;
+        }
+
         public static string Screen { get; private set; }
 
         /// <summary>
-        /// Starts the app from its launcher activity, signed out unless a user is saved.
+        /// Starts the app from its launcher activity, signed out unless a user is saved, with the
+        /// portal up unless told otherwise.
         /// </summary>
-        public static void Start(bool keepSavedUser = false)
+        public static void Start(bool keepSavedUser = false, bool portalUp = true)
         {
+            if (portal == null && portalUp)
+            {
+                StartPortal(PortalUrl);
+            }
+            else if (portal != null && !portalUp)
+            {
+                StopPortal();
+            }
             PopupNavigation.PopupStack.Clear();
             CrossConnectivity.Current.IsConnected = true;
             Helper.UserProfile = null;

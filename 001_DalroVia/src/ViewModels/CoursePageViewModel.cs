@@ -90,6 +90,7 @@ namespace DalroVia.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await _messageService.ShowAlertAsync("Error", "Please try again", "OK");
                 Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
 
@@ -166,6 +167,7 @@ namespace DalroVia.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await _messageService.ShowAlertAsync("Error", "Please try again", "OK");
                 Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
 

@@ -201,6 +201,7 @@ namespace DalroVia.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 await _messageService.ShowAlertAsync("Error", "Error occured please try again", "OK");
                 Helper.Errorlog(new ErrorLogModel { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }

@@ -325,8 +325,8 @@ namespace DalroVia.ViewModels
         }
 
         /// <summary>
-        /// Only ApplicationException messages are shown to the user. Any other exception ends the
-        /// attempt without an alert. The popup closes only on success. When authentication returns
+        /// ApplicationException messages are shown to the user; any other exception gets a general
+        /// error alert. The popup closes only on success. When authentication returns
         /// null, LoginSuccess is raised with false and the form stays open.
         /// </summary>
         async void Login_Click()
@@ -358,8 +358,10 @@ namespace DalroVia.ViewModels
             {
                 await _messageService.ShowAlertAsync("", py.Message, "ok");
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await _messageService.ShowAlertAsync("", "Error occured,please try again", "Cancel");
+                Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }
             finally
             {
@@ -605,26 +607,34 @@ namespace DalroVia.ViewModels
             // This is set again because the callback may arrive after other code has cleared the
             // flag.
             IsLoading = true;
-            if ( model != null)     //check whether this user already exists for the app
+            try
             {
-                UserProfile user = null;
-                await Task.Run(() =>
+                if ( model != null)     //check whether this user already exists for the app
                 {
-                    user = userService.SocailAuthByEmail(model.Email);
-                });
+                    UserProfile user = null;
+                    await Task.Run(() =>
+                    {
+                        user = userService.SocailAuthByEmail(model.Email);
+                    });
 
-                if (user != null)
-                {
-                    Helper.UserProfile = user;
-                    Helper.UserPersistDBService.Save(user);
-                    OnLoginSuccess(true);
+                    if (user != null)
+                    {
+                        Helper.UserProfile = user;
+                        Helper.UserPersistDBService.Save(user);
+                        OnLoginSuccess(true);
+                    }
+                    else
+                    {
+                      // RegisterbySocialAuth catches its own exceptions, so execution continues to
+                      // close the popup afterwards.
+                      await RegisterbySocialAuth(model);   // if we dont find the user then we need to register from google/fb
+                    }
                 }
-                else
-                {
-                  // RegisterbySocialAuth catches its own exceptions, so execution continues to
-                  // close the popup afterwards.
-                  await RegisterbySocialAuth(model);   // if we dont find the user then we need to register from google/fb
-                }
+            }
+            catch (Exception ex)
+            {
+                await _messageService.ShowAlertAsync("", "Error occured,please try again", "Cancel");
+                Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }
             IsLoading = false;
             await App.Current.MainPage.Navigation.PopPopupAsync();

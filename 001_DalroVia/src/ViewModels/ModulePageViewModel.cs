@@ -169,6 +169,7 @@ namespace DalroVia.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }
         }
@@ -219,6 +220,7 @@ namespace DalroVia.ViewModels
             }
             catch (Exception ex)
             {
+                IsBusy = false;
                 Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }
         }

@@ -124,7 +124,7 @@ namespace DalroVia.ViewModels
                     YouTubeUrl="https://s-media-cache-ak0.pinimg.com/originals/50/55/f3/5055f39455f80f81f22dcf9fd59bff89.jpg",
                     VideoDurationInMinutes=60,
                     Description="Introduction To Genrics",
-                    VideoUrl="https://media.courseportal.example/videosource/CPP/1_Introduction_and_First_CPP_Program.mp4?sv=2016-05-31&amp;sr=b&amp;sig=YOUR_SAS_SIGNATURE&amp;se=2018-07-20T13%3A10%3A26Z&amp;sp=r"
+                    VideoUrl="https://media.courseportal.example/videosource/CPP/1_Introduction_and_First_CPP_Program.mp4?sv=2016-05-31&sr=b&sig=YOUR_SAS_SIGNATURE&se=2018-07-20T13%3A10%3A26Z&sp=r"
                 }
             };
         }

@@ -23,7 +23,7 @@ namespace DalroVia.Views
         }
         private void Load(string materialUrl)
         {
-            materialUrl = "http://docs.google.com/gview?embedded=true&url=" + materialUrl;
+            materialUrl = "https://docs.google.com/gview?embedded=true&url=" + Uri.EscapeDataString(materialUrl);
             System.Uri sourceuri = new System.Uri(materialUrl);
             var browser = new WebView
             {

@@ -54,9 +54,9 @@ namespace DalroVia.Views.Menu
                 }
                
             }
-            catch
+            catch (Exception ex)
             {
-
+                Utlity.Helper.Errorlog(new Models.ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }
         }
         private void LoginSuccess(object sender, bool islogin)

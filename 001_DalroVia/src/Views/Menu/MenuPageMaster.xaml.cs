@@ -28,7 +28,10 @@ namespace DalroVia.Views.Menu
                     lblName.Text = Helper.UserProfile.UserName;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Helper.Errorlog(new Models.ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
+            }
         }
 
         private void MenuItemsListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)
@@ -54,6 +57,7 @@ namespace DalroVia.Views.Menu
                 }
                 else if (item.Title == "Offer Page")
                 {
+                    (sender as ListView).SelectedItem = null;
                     Device.OpenUri(new System.Uri("https://www.courses.example/Pricing"));
                 }
                 else
@@ -65,7 +69,10 @@ namespace DalroVia.Views.Menu
                     (sender as ListView).SelectedItem = null;
                 }
             }
-            catch { }
+            catch (Exception ex)
+            {
+                Helper.Errorlog(new Models.ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
+            }
         }
 
         private void LoginSuccess(object sender, bool islogin)
