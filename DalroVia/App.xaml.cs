@@ -27,7 +27,7 @@ namespace DalroVia
             {
                 // Startup failures are only logged, not rethrown, so the constructor always
                 // completes.
-                DalroVia.Utlity.Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
+                Helper.Errorlog(new ErrorLogModel() { ExceptionMessage = ex.Message, StackTrace = ex.StackTrace });
             }
         }
 

@@ -20,14 +20,14 @@ namespace DalroVia.Droid.CustomResources
         {
             // Channels exist from API 26; there a notification with no channel is not shown, so
             // older versions use the compat builder.
-            if ((int)Build.VERSION.SdkInt >= 26)
+            if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
             {
                 // Id is CHANNEL_NAME, visible name PRIMARY_CHANNEL; once created, re-creating it
                 // does not change sound, vibration or importance.
                 NotificationChannel channel = new NotificationChannel(CHANNEL_NAME, PRIMARY_CHANNEL, NotificationImportance.High);
                 channel.EnableVibration(true);
                 channel.LockscreenVisibility = NotificationVisibility.Public;
-                channel.SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification), new AudioAttributes.Builder().SetUsage(Android.Media.AudioUsageKind.Notification).Build());
+                channel.SetSound(RingtoneManager.GetDefaultUri(RingtoneType.Notification), new AudioAttributes.Builder().SetUsage(AudioUsageKind.Notification).Build());
                 NotificationManager manager = NotificationManager.FromContext(MainActivity.CurrentActivity);
                 manager.CreateNotificationChannel(channel);
 

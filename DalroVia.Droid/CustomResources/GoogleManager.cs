@@ -38,7 +38,7 @@ namespace DalroVia.Droid.CustomResources
             _googleApiClient = new GoogleApiClient.Builder(MainActivity.CurrentActivity.ApplicationContext)
                                                    .AddConnectionCallbacks(this)
                                                    .AddOnConnectionFailedListener(this)
-                                                   .AddApi(Android.Gms.Auth.Api.Auth.GOOGLE_SIGN_IN_API, op)
+                                                   .AddApi(Auth.GOOGLE_SIGN_IN_API, op)
                                                    .AddScope(new Scope(Scopes.Profile))
                                                    .Build();
         }
@@ -50,7 +50,7 @@ namespace DalroVia.Droid.CustomResources
             // first.
             _onLoginComplete = onLoginComplete;
 
-            Intent signInIntent = Android.Gms.Auth.Api.Auth.GoogleSignInApi.GetSignInIntent(_googleApiClient);
+            Intent signInIntent = Auth.GoogleSignInApi.GetSignInIntent(_googleApiClient);
             MainActivity.CurrentActivity.StartActivityForResult(signInIntent, 1);
 
             // Suspension or failure of this connection also ends the login through the callback.
@@ -74,7 +74,7 @@ namespace DalroVia.Droid.CustomResources
                                                 { 
                                                     FirstName = account?.GivenName ?? account?.DisplayName,
                                                     Email = account?.Email,
-                                                    PicUrl = account.PhotoUrl != null ? new Uri(string.Format("{0}",account.PhotoUrl)).AbsoluteUri:"",
+                                                    PicUrl = account.PhotoUrl != null ? new Uri(account.PhotoUrl.ToString()).AbsoluteUri:"",
                                                     Provider = "Google",
                                                     LastName = account?.FamilyName ?? ""
                                                 },

@@ -278,7 +278,7 @@ namespace DalroVia.ViewModels
                     if (action == "View")
                     {
                         OnMediaPause("pause");
-                        await ((VisualElement)Application.Current.MainPage).Navigation.PushAsync(new ViewMaterial(url) { Title = documentModel.DocumentName });
+                        await Application.Current.MainPage.Navigation.PushAsync(new ViewMaterial(url) { Title = documentModel.DocumentName });
                     }
                     else if (action == "Download")
                     {
@@ -322,7 +322,7 @@ namespace DalroVia.ViewModels
                  });
                 if (!isdownloading)
                 {
-                    DependencyService.Get<DalroVia.DependencyServices.INotificaton>().DisplayNotification("File Downloded Sucessfully", "Please check the file in the download folder");
+                    DependencyService.Get<INotificaton>().DisplayNotification("File Downloded Sucessfully", "Please check the file in the download folder");
                 }
             }
             catch (Exception ex)
@@ -333,7 +333,7 @@ namespace DalroVia.ViewModels
 
         private void ShowUnSubscibedAlert()
         {
-            if (!DalroVia.Utlity.Helper.IsAuthenticated)
+            if (!Helper.IsAuthenticated)
             {
                 _messageService.ShowAlertAsync("Login Required", "Please login to access the content", "Okay");
                 return;
@@ -354,7 +354,7 @@ namespace DalroVia.ViewModels
                     }
                     var module = obj as TrainingModule;
                     OnMediaPause("pause");
-                    await ((VisualElement)Application.Current.MainPage).Navigation.PushAsync(new InterviewQuestionsPage(module.PKModuleId, isSubscribed));
+                    await Application.Current.MainPage.Navigation.PushAsync(new InterviewQuestionsPage(module.PKModuleId, isSubscribed));
                 }
             }
             catch (Exception ex)

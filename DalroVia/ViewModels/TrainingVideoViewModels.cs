@@ -93,7 +93,7 @@ namespace DalroVia.ViewModels
         /// </summary>
         void Load()
         {
-            TrainingVideos = new List<Models.TrainingVideos>()
+            TrainingVideos = new List<TrainingVideos>()
             {
                     new TrainingVideos()
                 {

@@ -69,7 +69,7 @@ namespace DalroVia.Views.Menu
 
         private void GotoHome()
         {
-            var page = (Page)Activator.CreateInstance(typeof(HomePage));
+            var page = new HomePage();
             page.Title = "HomePage";
 
             Detail = new NavigationPage(page);

@@ -87,7 +87,7 @@ namespace DalroVia.Views.Menu
 
         private void GotoHome()
         {
-            var page = (Page)Activator.CreateInstance(typeof(HomePage));
+            var page = new HomePage();
             page.Title = "HomePage";
             App.MasterDetailPage.Detail = new NavigationPage(page);
             App.MasterDetailPage.IsPresented = false;
