@@ -1,4 +1,3 @@
-using Android.App;
 using Android.Content.PM;
 using DalroVia.DependencyServices;
 using DalroVia.Droid.CustomResources;
@@ -11,8 +10,7 @@ namespace DalroVia.Droid.CustomResources
         {
             
             // Needs MainActivity.CurrentActivity set; only that activity is locked.
-            Activity activity = MainActivity.CurrentActivity;
-            activity.RequestedOrientation = ScreenOrientation.Portrait;
+            MainActivity.CurrentActivity.RequestedOrientation = ScreenOrientation.Portrait;
 
         }
     }

@@ -22,8 +22,7 @@ namespace DalroVia.Services
                 HttpContent content = new StringContent(JsonConvert.SerializeObject(model));
                 content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
 
-                var response = client.PostAsync(apiUrl == null ? "" : apiUrl, content).Result;
-                bool isSucess = response.IsSuccessStatusCode;
+                client.PostAsync(apiUrl, content).Wait();
             }
             catch { }
         }

@@ -21,8 +21,7 @@ namespace DalroVia.Services
             if (response.IsSuccessStatusCode)
             {
                 string responseVals = response.Content.ReadAsStringAsync().Result;
-                var vals = JsonConvert.DeserializeObject<List<MobileBannerModel>>(responseVals);
-                return vals;
+                return JsonConvert.DeserializeObject<List<MobileBannerModel>>(responseVals);
             }
 
             return null;

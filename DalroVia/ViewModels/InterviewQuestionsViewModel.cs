@@ -384,8 +384,7 @@ namespace DalroVia.ViewModels
             if (n != 0)
             {
                 double max = _lstUserExamQuestion.Count - 1;
-                var j = (n / max);
-                this.Progress = j;
+                this.Progress = n / max;
             }
             else
             {

@@ -502,10 +502,9 @@ namespace DalroVia.ViewModels
             }
             else
             {
-                bool passwordvalidation = ValidatePassword();
-                if (!(passwordvalidation))
+                if (!ValidatePassword())
                 {
-                    valid = passwordvalidation;
+                    valid = false;
                     IsPasswordError = true;
                 }
             }

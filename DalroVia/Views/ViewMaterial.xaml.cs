@@ -24,12 +24,11 @@ namespace DalroVia.Views
         private void Load(string materialUrl)
         {
             materialUrl = "https://docs.google.com/gview?embedded=true&url=" + Uri.EscapeDataString(materialUrl);
-            System.Uri sourceuri = new System.Uri(materialUrl);
             var browser = new WebView
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
-                Source = sourceuri
+                Source = new Uri(materialUrl)
             };
             stck.Children.Add(browser);
 
