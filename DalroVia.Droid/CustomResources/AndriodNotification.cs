@@ -44,7 +44,7 @@ namespace DalroVia.Droid.CustomResources
             {
                 // Vibration pattern in ms alternates wait and vibrate: wait 100, vibrate 200, wait
                 // 300.
-                NotificationCompat.Builder Mbuilder = new NotificationCompat.Builder(MainActivity.CurrentActivity)
+                NotificationCompat.Builder builder = new NotificationCompat.Builder(MainActivity.CurrentActivity)
                     .SetSmallIcon(Resource.Drawable.app_icon)
                     .SetContentTitle(title)
                     .SetContentText(message)
@@ -53,7 +53,7 @@ namespace DalroVia.Droid.CustomResources
                     .SetAutoCancel(true);
 
                 var manager = NotificationManager.FromContext(MainActivity.CurrentActivity);
-                manager.Notify(0, Mbuilder.Build());
+                manager.Notify(0, builder.Build());
             }
         }
         

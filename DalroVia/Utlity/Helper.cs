@@ -54,11 +54,11 @@ namespace DalroVia.Utlity
         /// <summary>
         /// Any failure, such as a null string or an index past the end, yields "".
         /// </summary>
-        private static String GetSplitedValue(string s, char cab, int index)
+        private static String GetSplitedValue(string s, char separator, int index)
         {
             try
             {
-                return s.Split(cab)[index];
+                return s.Split(separator)[index];
             }
             catch
             {

@@ -20,7 +20,7 @@ namespace DalroVia.ViewModels
         List<UserExamAnswer> _lstUserExamAnswer;
         UserExamQuestionsService objUserExamQuestionsService = new UserExamQuestionsService();
 
-        int n, ModuleId;
+        int questionIndex, ModuleId;
         string _txtQuestionNo;
         string moduleDetails;
         bool _IsSubscribed;
@@ -255,9 +255,9 @@ namespace DalroVia.ViewModels
         }
         private void BackButtonClicked()
         {
-            if (n != 0)
+            if (questionIndex != 0)
             {
-                n--;
+                questionIndex--;
                 ViewAnswerVisible = false;
                 GetQuestionsandAnswers();
             }
@@ -265,9 +265,9 @@ namespace DalroVia.ViewModels
 
         private void NextButtonClicked()
         {
-            if (n < _lstUserExamQuestion.Count - 1)
+            if (questionIndex < _lstUserExamQuestion.Count - 1)
             {
-                n++;
+                questionIndex++;
                 ViewAnswerVisible = false;
                 GetQuestionsandAnswers();
             }
@@ -338,14 +338,14 @@ namespace DalroVia.ViewModels
             try
             {
                 string ExamAnswers = "";
-                if (n <= _lstUserExamQuestion.Count - 1)
+                if (questionIndex <= _lstUserExamQuestion.Count - 1)
                 {
-                    QuestionNo = "Question No: " + (n + 1) + " of " + _lstUserExamQuestion.Count;
-                    Question = _lstUserExamQuestion[n].QuestionDesc;
-                    Explaination = "Explaination:- \n" + _lstUserExamQuestion[n].Explanation;
+                    QuestionNo = "Question No: " + (questionIndex + 1) + " of " + _lstUserExamQuestion.Count;
+                    Question = _lstUserExamQuestion[questionIndex].QuestionDesc;
+                    Explaination = "Explaination:- \n" + _lstUserExamQuestion[questionIndex].Explanation;
 
                     char c = 'a';
-                    foreach (UserExamAnswer item in _lstUserExamQuestion[n].Options.ToList())
+                    foreach (UserExamAnswer item in _lstUserExamQuestion[questionIndex].Options.ToList())
                     {
                         if (!item.AnswerDesc.StartsWith(c.ToString() + ".") && !item.AnswerDesc.StartsWith(c.ToString() + ")"))
                         {
@@ -356,9 +356,9 @@ namespace DalroVia.ViewModels
 
                     }
 
-                    ListViewExamAnswers = _lstUserExamQuestion[n].Options.ToList();
+                    ListViewExamAnswers = _lstUserExamQuestion[questionIndex].Options.ToList();
 
-                    foreach (var item in _lstUserExamQuestion[n].Options.Where(op => op.IsCorrect).ToList())
+                    foreach (var item in _lstUserExamQuestion[questionIndex].Options.Where(op => op.IsCorrect).ToList())
                     {
                         ExamAnswers += item.AnswerDesc + "\n";
                     }
@@ -381,10 +381,10 @@ namespace DalroVia.ViewModels
 
         private void GetProgress()
         {
-            if (n != 0)
+            if (questionIndex != 0)
             {
                 double max = _lstUserExamQuestion.Count - 1;
-                this.Progress = n / max;
+                this.Progress = questionIndex / max;
             }
             else
             {

@@ -354,9 +354,9 @@ namespace DalroVia.ViewModels
                     }
                 }
             }
-            catch (ApplicationException py)
+            catch (ApplicationException ex)
             {
-                await _messageService.ShowAlertAsync("", py.Message, "ok");
+                await _messageService.ShowAlertAsync("", ex.Message, "ok");
             }
             catch (Exception ex)
             {

@@ -363,9 +363,9 @@ namespace DalroVia.ViewModels
             }
         }
 
-        private void OnMediaPause(string contrlName)
+        private void OnMediaPause(string controlName)
         {
-            MediaPauseEvent?.Invoke(this, contrlName);
+            MediaPauseEvent?.Invoke(this, controlName);
         }
 
         private void showNoInternetAlert()
